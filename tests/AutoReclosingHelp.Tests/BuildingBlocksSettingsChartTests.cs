@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using System.Linq;
 using System.Resources;
 using System.Windows.Forms;
 using Xunit;
@@ -29,7 +30,7 @@ namespace AutoReclosingHelp.Tests
             Assert.Equal(7, chart.Rows.Count);
             DataGridViewComboBoxColumn column = Assert.IsType<DataGridViewComboBoxColumn>(Assert.Single(chart.Columns));
             Assert.Equal("Shot", column.Name);
-            Assert.Equal(new Object[] { notInUse, "1", "2", "3", "4", "5" }, System.Linq.Enumerable.Cast<Object>(column.Items));
+            Assert.Equal(new Object[] { notInUse, "1", "2", "3", "4", "5" }, column.Items.Cast<Object>());
             for (int i = 0; i < 7; i++)
             {
                 Assert.Equal(notInUse, chart.Rows[i].Cells[0].Value);
