@@ -53,9 +53,9 @@ namespace AutoReclosingHelp
             ColumnHeadersHeightSizeMode = DataGridViewColumnHeadersHeightSizeMode.DisableResizing;
             EditMode = DataGridViewEditMode.EditOnEnter;
 
-            CurrentCellDirtyStateChanged += new EventHandler(this.SVBuildingBlocksSettingsChart_CurrentCellDirtyStateChanged);
+            CurrentCellDirtyStateChanged += new EventHandler(this.BuildingBlocksSettingsChart_CurrentCellDirtyStateChanged);
             RowPostPaint += new DataGridViewRowPostPaintEventHandler(this.BuildingBlocksSettingsChart_RowPostPaint);
-            this.LostFocus += new EventHandler(this.SVBuildingBlocksSettingsChart_LostFocus);
+            this.LostFocus += new EventHandler(this.BuildingBlocksSettingsChart_LostFocus);
 
             //Заполняем массив отображаемых в ячейках таблицы значений
             String[] items = new String[6];
@@ -216,12 +216,12 @@ namespace AutoReclosingHelp
             }
         }
         
-        private void SVBuildingBlocksSettingsChart_LostFocus(Object sender, EventArgs e)
+        private void BuildingBlocksSettingsChart_LostFocus(Object sender, EventArgs e)
         {
             ClearSelection();
         }
 
-        private void SVBuildingBlocksSettingsChart_CurrentCellDirtyStateChanged(Object sender, EventArgs e)
+        private void BuildingBlocksSettingsChart_CurrentCellDirtyStateChanged(Object sender, EventArgs e)
         {
             if (IsCurrentCellDirty)
             {
